@@ -110,13 +110,14 @@ namespace Administration.helper
                 if (_currentTime.code == 200)
                 {
                     //system.DateTime时间由1970-01-01开始  
-                    DateTime dt = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+                    DateTime dt = new System.DateTime(1970, 1, 1);
                     // The server time is read as milliseconds since 1970; appending four zeros
                     // turns it into 100-nanosecond ticks for TimeSpan, e.g. 1000 ms becomes
-                    // 10000000 ticks, one second.
+                    // 10000000 ticks, one second. The sum is turned into local time at that
+                    // instant, so summer time then applies.
                     long lTime = long.Parse(_currentTime.data.time + "0000");
                     TimeSpan toNow = new TimeSpan(lTime);
-                    _result = dt.Add(toNow).ToString("yyyy-MM-dd HH:mm:ss");
+                    _result = dt.Add(toNow).ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss");
                 }
                 return _result;
             }
@@ -129,11 +130,11 @@ namespace Administration.helper
         public static string Get(string url)
         {
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
-            HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-            StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.UTF8);
+            using HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+            using StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.UTF8);
             string responseContent = streamReader.ReadToEnd();
-            // The reader and response are closed only on success; an exception from GetResponse or
-            // ReadToEnd propagates to the caller.
+            // The reader and response are closed also when ReadToEnd throws; an exception from
+            // GetResponse or ReadToEnd propagates to the caller.
             streamReader.Close();
             httpWebResponse.Close();
             return responseContent;
@@ -169,9 +170,10 @@ namespace Administration.helper
         public static string GetHardwareInfo(string strHardwarePath, string strHardwareProperties)
         {
             string strHardware = "";
-            ManagementClass cimobject = new ManagementClass(strHardwarePath);
-            ManagementObjectCollection moc = cimobject.GetInstances();
+            using ManagementClass cimobject = new ManagementClass(strHardwarePath);
+            using ManagementObjectCollection moc = cimobject.GetInstances();
             foreach (ManagementObject mo in moc)
+            using (mo)
             {
                 // Instances missing the property or holding null are skipped; values from several
                 // instances, such as several disks, are joined with no separator.

@@ -277,7 +277,7 @@ namespace Administration.helper
                 {
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 // The method name is passed through the same decoder as the URLs; the reply is
                 // read as UTF-8 whatever charset the server declares.
                 byte[] array = webClient.UploadValues(PostRequest.GetModelLisUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
@@ -327,7 +327,7 @@ namespace Administration.helper
                 {
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 byte[] array = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
                 string @string = Encoding.UTF8.GetString(array);
                 GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(@string);
@@ -374,7 +374,7 @@ namespace Administration.helper
                 {
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 byte[] array = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
                 string @string = Encoding.UTF8.GetString(array);
                 GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(@string);
@@ -413,7 +413,7 @@ namespace Administration.helper
                 {
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 byte[] array = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
                 string @string = Encoding.UTF8.GetString(array);
                 GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(@string);
@@ -452,7 +452,7 @@ namespace Administration.helper
                 {
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 byte[] array = webClient.UploadValues(PostRequest.GetPlatformListUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
                 string @string = Encoding.UTF8.GetString(array);
                 Root getPlatformListRoot = JsonConvert.DeserializeObject<Root>(@string);
@@ -497,7 +497,7 @@ namespace Administration.helper
                 {
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 // The service receives the current UI language in this header as well as, in
                 // RenewI, in the form body.
                 webClient.Headers.Add("AppLanguage", Default._DefaultLanguage);
@@ -543,7 +543,7 @@ namespace Administration.helper
                 {
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 webClient.Headers.Add("AppLanguage", Default._DefaultLanguage);
                 byte[] array = webClient.UploadValues(PostRequest.RenewUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
                 string @string = Encoding.UTF8.GetString(array);

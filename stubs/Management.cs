@@ -8,7 +8,7 @@ using System.IO;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private readonly string path;
 
@@ -28,9 +28,14 @@ namespace System.Management
             }
             return instances;
         }
+
+        /// <summary>The stand-in holds no native handle; there is nothing to release.</summary>
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> objects = new List<ManagementObject>();
 
@@ -43,15 +48,23 @@ namespace System.Management
         {
             return objects.GetEnumerator();
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         public PropertyDataCollection Properties { get; }
 
         internal ManagementObject(string property, string value)
         {
             Properties = new PropertyDataCollection(property, value);
+        }
+
+        public void Dispose()
+        {
         }
     }
 

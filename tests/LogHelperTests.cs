@@ -14,8 +14,21 @@ using Xunit;
 
 public class LogHelperTests : IDisposable
 {
-    private static readonly string LogFile = Path.Combine(AppContext.BaseDirectory, "log", DateTime.Now.ToString("yyyy-MM-dd") + ".log");
+    private static string LogFile => Path.Combine(AppContext.BaseDirectory, "log", DateTime.Now.ToString("yyyy-MM-dd") + ".log");
     private readonly TimeServer timeServer = new TimeServer(5181);
+
+    // Log times are checked in a zone on summer time now, when its offset differs from the one
+    // it had on 1970-01-01: Berlin from March to October, else Sydney.
+    static LogHelperTests()
+    {
+        Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+        TimeZoneInfo.ClearCachedData();
+        if (!TimeZoneInfo.Local.IsDaylightSavingTime(DateTime.UtcNow))
+        {
+            Environment.SetEnvironmentVariable("TZ", "Australia/Sydney");
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
 
     public LogHelperTests()
     {
