@@ -62,13 +62,13 @@ namespace Administration.helper
             Struct.MyStruct.user_info.user_name = HMark.SignIn.SignInPublic.userId;
             // The MAC string is passed in the app id slot, so it is interleaved into the device
             // code along with the hardware serials.
-            Struct.MyStruct.device_info.sn = GetMachineCode(getMACSting());
+            Struct.MyStruct.device_info.sn = GetMachineCode(getMACString());
 
             string _msg = JsonConvert.SerializeObject(Struct.MyStruct);
             int iResult = Struct.SaveLog(_msg);
         }
 
-        private static string getMACSting()
+        private static string getMACString()
         {
             string MAC = "";
             try
@@ -104,8 +104,8 @@ namespace Administration.helper
             string _result = "";
             try
             {
-                string _resultgetStatus = Get(PostRequest.getCurrenTime);
-                PostRequest.GetCurrentTime _currentTime = JsonConvert.DeserializeObject<PostRequest.GetCurrentTime>(_resultgetStatus);
+                string _timeReply = Get(PostRequest.getCurrenTime);
+                PostRequest.GetCurrentTime _currentTime = JsonConvert.DeserializeObject<PostRequest.GetCurrentTime>(_timeReply);
                 // Only code 200 yields a time; any other code returns an empty string.
                 if (_currentTime.code == 200)
                 {
