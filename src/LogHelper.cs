@@ -65,7 +65,7 @@ namespace Administration.helper
             Struct.MyStruct.device_info.sn = GetMachineCode(getMACString());
 
             string _msg = JsonConvert.SerializeObject(Struct.MyStruct);
-            int iResult = Struct.SaveLog(_msg);
+            Struct.SaveLog(_msg);
         }
 
         private static string getMACString()
@@ -110,7 +110,7 @@ namespace Administration.helper
                 if (_currentTime.code == 200)
                 {
                     //system.DateTime时间由1970-01-01开始  
-                    DateTime dt = new System.DateTime(1970, 1, 1);
+                    DateTime dt = DateTime.UnixEpoch;
                     // The server time is read as milliseconds since 1970; appending four zeros
                     // turns it into 100-nanosecond ticks for TimeSpan, e.g. 1000 ms becomes
                     // 10000000 ticks, one second. The sum is turned into local time at that
