@@ -280,11 +280,11 @@ namespace Administration.helper
                 using WebClient webClient = new WebClient();
                 // The method name is passed through the same decoder as the URLs; the reply is
                 // read as UTF-8 whatever charset the server declares.
-                byte[] array = webClient.UploadValues(PostRequest.GetModelLisUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
-                string @string = Encoding.UTF8.GetString(array);
+                byte[] responseBytes = webClient.UploadValues(PostRequest.GetModelLisUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
+                string responseContent = Encoding.UTF8.GetString(responseBytes);
                 // A null reply body deserializes to null and throws on the code check; the catch
                 // turns that into a null return.
-                GetModelLisRoot getModelLisRoot = JsonConvert.DeserializeObject<GetModelLisRoot>(@string);
+                GetModelLisRoot getModelLisRoot = JsonConvert.DeserializeObject<GetModelLisRoot>(responseContent);
                 // Any code other than 200 falls through to return null, the same result as a
                 // network or parse failure, so callers cannot tell the two apart.
                 if (getModelLisRoot.code == 200)
@@ -328,9 +328,9 @@ namespace Administration.helper
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
                 using WebClient webClient = new WebClient();
-                byte[] array = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
-                string @string = Encoding.UTF8.GetString(array);
-                GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(@string);
+                byte[] responseBytes = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
+                string responseContent = Encoding.UTF8.GetString(responseBytes);
+                GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(responseContent);
                 if (getAnnexRoot.code == 200)
                 {
                     Dictionary<string, Data> models = new Dictionary<string, Data>();
@@ -375,9 +375,9 @@ namespace Administration.helper
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
                 using WebClient webClient = new WebClient();
-                byte[] array = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
-                string @string = Encoding.UTF8.GetString(array);
-                GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(@string);
+                byte[] responseBytes = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
+                string responseContent = Encoding.UTF8.GetString(responseBytes);
+                GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(responseContent);
                 if (getAnnexRoot.code == 200)
                 {
                     // An empty data list throws ArgumentOutOfRangeException, which is logged and
@@ -414,9 +414,9 @@ namespace Administration.helper
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
                 using WebClient webClient = new WebClient();
-                byte[] array = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
-                string @string = Encoding.UTF8.GetString(array);
-                GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(@string);
+                byte[] responseBytes = webClient.UploadValues(PostRequest.GetAnnexUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
+                string responseContent = Encoding.UTF8.GetString(responseBytes);
+                GetAnnexRoot getAnnexRoot = JsonConvert.DeserializeObject<GetAnnexRoot>(responseContent);
                 if (getAnnexRoot.code == 200)
                 {
                     Dictionary<string, Data> firmwares = new Dictionary<string, Data>();
@@ -453,9 +453,9 @@ namespace Administration.helper
                     nameValueCollection.Add(fieldInfo.Name, fieldInfo.GetValue(args).ToString());
                 }
                 using WebClient webClient = new WebClient();
-                byte[] array = webClient.UploadValues(PostRequest.GetPlatformListUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
-                string @string = Encoding.UTF8.GetString(array);
-                Root getPlatformListRoot = JsonConvert.DeserializeObject<Root>(@string);
+                byte[] responseBytes = webClient.UploadValues(PostRequest.GetPlatformListUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
+                string responseContent = Encoding.UTF8.GetString(responseBytes);
+                Root getPlatformListRoot = JsonConvert.DeserializeObject<Root>(responseContent);
                 if (getPlatformListRoot.code == 200)
                 {
                     Dictionary<string, string> platforms = new Dictionary<string, string>();
@@ -501,9 +501,9 @@ namespace Administration.helper
                 // The service receives the current UI language in this header as well as, in
                 // RenewI, in the form body.
                 webClient.Headers.Add("AppLanguage", Default._DefaultLanguage);
-                byte[] array = webClient.UploadValues(PostRequest.RenewUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
-                string @string = Encoding.UTF8.GetString(array);
-                UpdateRoot updateRoot = JsonConvert.DeserializeObject<UpdateRoot>(@string);
+                byte[] responseBytes = webClient.UploadValues(PostRequest.RenewUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
+                string responseContent = Encoding.UTF8.GetString(responseBytes);
+                UpdateRoot updateRoot = JsonConvert.DeserializeObject<UpdateRoot>(responseContent);
                 if (updateRoot.code == 200)
                 {
                     version = updateRoot.data.version;
@@ -545,9 +545,9 @@ namespace Administration.helper
                 }
                 using WebClient webClient = new WebClient();
                 webClient.Headers.Add("AppLanguage", Default._DefaultLanguage);
-                byte[] array = webClient.UploadValues(PostRequest.RenewUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
-                string @string = Encoding.UTF8.GetString(array);
-                UpdateRootI updateRoot = JsonConvert.DeserializeObject<UpdateRootI>(@string);
+                byte[] responseBytes = webClient.UploadValues(PostRequest.RenewUrl, StringEncryptUtilities.ConvertToString("34;41;b;5b;5c;5c;60;5d;66;34;b;75;5f;6c;63;6c;6f;53;6e;68;5e;60;66;34;41;b"), nameValueCollection);
+                string responseContent = Encoding.UTF8.GetString(responseBytes);
+                UpdateRootI updateRoot = JsonConvert.DeserializeObject<UpdateRootI>(responseContent);
                 if (updateRoot.code == 200)
                 {
                     version = updateRoot.data.version;
