@@ -520,11 +520,11 @@ namespace Administration.helper
         /// without error; on false, callers should not trust the out values, because a failure
         /// partway through can leave some of them filled.
         /// </summary>
-        public static bool RenewI(out string version, out string url, out string mag, out bool isforce)
+        public static bool RenewI(out string version, out string url, out string msg, out bool isforce)
         {
             // All out values are set before the try so callers get empty strings and false when
             // the request or parsing fails.
-            mag = version = url = "";
+            msg = version = url = "";
             isforce = false;
             try
             {
@@ -552,7 +552,7 @@ namespace Administration.helper
                 {
                     version = updateRoot.data.version;
                     url = updateRoot.data.file_url;
-                    mag = updateRoot.data.refresh_point_msg;
+                    msg = updateRoot.data.refresh_point_msg;
                     // bool.Parse accepts only "True" or "False" in any case; a value such as "1",
                     // "0" or null throws, is swallowed below, and the method returns false even
                     // though the out values for version, url and message were already filled in.
